@@ -182,7 +182,7 @@ public class MainMenu : MonoBehaviour
     {
         // Each stat shows as base plus bonus (health 3, speed 2, damage 1) and is capped below 10,
         // so health stops at 9 with hpPlus 6.
-        if (hpPlus + 3 < 10)
+        if (hpPlus + 1 + 3 < 10)
         {
             hpPlus++;
         }
@@ -190,7 +190,7 @@ public class MainMenu : MonoBehaviour
     }
     public void PlusSpeed()
     {
-        if (speedPlus + 2 < 10)
+        if (speedPlus + 1 + 2 < 10)
         {
             speedPlus++;
         }
@@ -198,7 +198,7 @@ public class MainMenu : MonoBehaviour
     }
     public void PlusDamage()
     {
-        if (damagePlus + 1 < 10)
+        if (damagePlus + 1 + 1 < 10)
         {
             damagePlus++;
         }
