@@ -64,6 +64,7 @@ public class TacticsMove : MonoBehaviour
     //breadth first search: every tile within movement steps becomes movable
     protected void FindSelectableTiles()
     {
+        selectableTiles.Clear();
         ComputeAdjacencyLists(null);
         currentTile = GetTargetTile(gameObject);
         if (!currentTile)
