@@ -187,7 +187,6 @@ public static class Scenes
         }
         plate.activableWallTile = wallTile;
         plate.startState = true;
-        plate.stateChanged = true;
         plate.activableWall = Make("Wall");
         plate.activableWall.tag = "WayBlocker";
         plate.activableWall.transform.position = new Vector3(3, 0.75f, 2);

@@ -8,7 +8,7 @@ public class Billboard : MonoBehaviour {
     void LateUpdate()
     {
         // Runs in LateUpdate so the rotation uses positions after this frame's Update movement.
-        transform.LookAt(transform.position + cam.position);
+        transform.LookAt(transform.position + cam.forward);
     }
 
 }

@@ -19,8 +19,8 @@ public class TacticsCamera : MonoBehaviour
 
     public void RotateLeft()
     {
-        // Rotation is blocked in the top-down view, because CenitalView puts back a fixed angled
-        // pose and would drop any turn made there.
+        // Rotation is blocked in the top-down view; the poses CenitalView sets are relative to this
+        // pivot, so a turn made before it is kept.
         if (!isCenital)
         {
             transform.Rotate(Vector3.up, 90f, Space.World);
@@ -38,8 +38,8 @@ public class TacticsCamera : MonoBehaviour
     {
         if (isCenital)
         {
-            camTransform.position = new Vector3(6.5f, 6.5f, -6.5f);
-            camTransform.rotation = Quaternion.Euler(30f, -45f, 0f);
+            camTransform.localPosition = new Vector3(6.5f, 6.5f, -6.5f);
+            camTransform.localRotation = Quaternion.Euler(30f, -45f, 0f);
             // Zoom grows and shrinks by the same cameraAway, so toggling twice gives back the
             // starting orthographic size.
             camTransform.GetComponent<Camera>().orthographicSize = camTransform.GetComponent<Camera>().orthographicSize - cameraAway;
@@ -48,8 +48,8 @@ public class TacticsCamera : MonoBehaviour
         else
         {
             // Straight above the board, looking down, turned 180 degrees about the vertical.
-            camTransform.position = new Vector3(0f, 10f, 0f);
-            camTransform.rotation = Quaternion.Euler(90f, 180f, 0f);
+            camTransform.localPosition = new Vector3(0f, 10f, 0f);
+            camTransform.localRotation = Quaternion.Euler(90f, 180f, 0f);
             camTransform.GetComponent<Camera>().orthographicSize = camTransform.GetComponent<Camera>().orthographicSize + cameraAway;
             isCenital = true;
         }

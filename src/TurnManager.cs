@@ -200,7 +200,7 @@ public class TurnManager : MonoBehaviour {
             {
                 OnUnitTurnEnd();
             }
-            if (OnNPCTeamTurnEnd != null && npcsList.Count == npcIndex)
+            if (npcsList.Count == npcIndex)
             {
 
                 foreach (var t in playersList)
@@ -213,7 +213,10 @@ public class TurnManager : MonoBehaviour {
                 // Incremented before the event so subscribers such as the turn counter UI read the
                 // new number.
                 turnNumber++;
-                OnNPCTeamTurnEnd();
+                if (OnNPCTeamTurnEnd != null)
+                {
+                    OnNPCTeamTurnEnd();
+                }
             }
         }
         // check if level is active, and if so begin new turn

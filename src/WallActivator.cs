@@ -6,7 +6,7 @@ public class WallActivator : Tile
 
     public GameObject activableWall;
     public Tile activableWallTile;
-    public bool stateChanged = false;
+    public bool stateChanged = true;
     public bool startState;
 
     void LateUpdate()

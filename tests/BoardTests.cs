@@ -17,12 +17,12 @@ public class BoardTests
         game.Run("press TacticsCamera.RotateLeft");
         Assert.Equal(-6.5f, cam.position.x, 3);
         game.Run("press TacticsCamera.RotateRight", "press TacticsCamera.CenitalView", "press TacticsCamera.RotateLeft");
-        Assert.Equal(new[] { 0f, 10f, 0f, 8f }, new[] { cam.position.x, cam.position.y, cam.position.z, Camera.main.orthographicSize });
+        Assert.Equal(new[] { 0f, 10f, 0f, 8f }, new[] { cam.position.x, cam.position.y, cam.position.z, Camera.main.orthographicSize }.Select(v => System.MathF.Round(v, 3)));
         game.Run("press TacticsCamera.CenitalView");
         Assert.Equal(6.5f, cam.position.x, 3);
         Assert.Equal(6, Camera.main.orthographicSize);
         Transform bar = game.Unit("Soldier 1").GetComponentInChildren<HealthBar>().transform;
-        Assert.Equal(cam.position.normalized.z, bar.forward.z, 3);
+        Assert.Equal(cam.forward.z, bar.forward.z, 3);
     }
 
     [Fact]
