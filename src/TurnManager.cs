@@ -66,18 +66,18 @@ public class TurnManager : MonoBehaviour {
     private void StartNewTurn(){
         if (turnIndex == 0)
         {
-            int na = 0;
+            int hadTurnCount = 0;
             foreach (var t in playersList)
             {
                 if (t.hadTurn)
                 {
-                    na++;
+                    hadTurnCount++;
                 }
             }
             endTurnButton.SetActive(true);
             // Hide switching when only one unit is still to act or only one is alive, since there
             // is no other unit to switch to.
-            if (na == playersList.Count - 1 || levelManager.deadPlayers == playersList.Count - 1)
+            if (hadTurnCount == playersList.Count - 1 || levelManager.deadPlayers == playersList.Count - 1)
             {
                 changeUnitButton.SetActive(false);
             }
@@ -85,10 +85,10 @@ public class TurnManager : MonoBehaviour {
             {
                 changeUnitButton.SetActive(true);
             }
-            if (na != playersList.Count)
+            if (hadTurnCount != playersList.Count)
             {
                 // EndTurn marks this unit as having acted and advances the index, then calls
-                // StartNewTurn again; na grows on each skip so the recursion ends.
+                // StartNewTurn again; hadTurnCount grows on each skip so the recursion ends.
                 if (playersList[playerIndex].hadTurn || playersList[playerIndex].isDead)
                 {
                     EndTurn();
@@ -99,7 +99,7 @@ public class TurnManager : MonoBehaviour {
                     playersList[playerIndex].GetComponent<PlayerMove>().hasSelectedPath = false;
                 }
             }
-            else if (na == playersList.Count)
+            else if (hadTurnCount == playersList.Count)
             {
                 if (OnPlayerTeamTurnEnd != null)
                 {
@@ -205,9 +205,9 @@ public class TurnManager : MonoBehaviour {
 
                 foreach (var t in playersList)
                 {
-                    var play = t.GetComponent<PlayerMove>();
-                    play.outline.enabled = false;
-                    play.outline.OutlineColor = Color.yellow;
+                    var playerMove = t.GetComponent<PlayerMove>();
+                    playerMove.outline.enabled = false;
+                    playerMove.outline.OutlineColor = Color.yellow;
                 }
 
                 // Incremented before the event so subscribers such as the turn counter UI read the
