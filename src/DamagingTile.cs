@@ -57,7 +57,6 @@ public class DamagingTile : Tile
         StartCoroutine(ChangeOutlineColor(unitDamaged));
         FindObjectOfType<AudioManager>().Play("Acid");
         HealthBar unitHealthBar = unitDamaged.GetComponentInChildren<HealthBar>();
-        int unitMaxHealth = unitDamaged.GetComponent<TacticsMove>().maxHealth;
         int unitHealth = unitDamaged.GetComponent<TacticsMove>().currentHealth;
         // Health can drop below zero; Death is only called once, guarded by isDead.
         unitHealth = unitHealth - damage;
